@@ -11,7 +11,8 @@ public class Solver {
     private ulong numberOfNodes;
     private LinkedList<SolverBoard> boards;
     /// <summary>
-    /// Visited states keyed by grid hash. A state is recorded only after it has been expanded.
+    /// Visited states keyed by grid hash: the starting board, and any other state once it has been
+    /// expanded.
     /// </summary>
     private Dictionary<string, SolverBoard> pastSteps = new Dictionary<string, SolverBoard>();
     private string initialIndetifer;
@@ -20,6 +21,7 @@ public class Solver {
         boards = new LinkedList<SolverBoard>();
         boards.AddLast(board);
         initialIndetifer = board.getHash();
+        pastSteps.Add(initialIndetifer, board);
     }
     /// <summary>
     /// Walks referrer hashes back from the solved state. The steps run from solution to start, with
@@ -42,11 +44,11 @@ public class Solver {
 
     private SolverBoard CreateMovedInstance(SolverBoard board, int blockIndex, Directions direction) {
         SolverBoard newBoard = new SolverBoard(board);
-        // The identifier is the parent's hash before the move, not the child's own grid; the
-        // referrer links to the parent.
-        newBoard.identifier = board.getHash();
+        // The identifier is the child's own grid hash after the move; the referrer links to the
+        // parent.
         newBoard.referrer = board.identifier;
         newBoard.MoveBlock(blockIndex, direction);
+        newBoard.identifier = newBoard.getHash();
         return newBoard;
     }
 
