@@ -71,11 +71,10 @@ public class GameController : Singleton<GameController> {
 				break;
 			case Difficult.God:
                 Singleton<UIController>.instance.BackHome();
-				break;
+				return;
 			}
 		}
 
-		// This still runs after BackHome on the last pack.
 		currentLevel++;
 		LoadLevel (currentLevel, currentDiff);		
 	}

@@ -165,7 +165,7 @@ public class UIController : Singleton<UIController> {
             hintPanel.SetActive(false);
             endGameCanvas.SetActive(true);
 
-            AdController.show(AppodealAds.Unity.Api.Appodeal.INTERSTITIAL);            
+            AdController.show(AppodealAds.Unity.Api.Appodeal.INTERSTITIAL, FadeOut);            
             // The remove-ads offer is shown only while AdController.removead is false.
             if (!AdController.removead) {
                 removeAdPanel.SetActive(true);
