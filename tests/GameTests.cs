@@ -200,6 +200,15 @@ public class GameTests : IDisposable {
         Assert.True(scene.ui.hintButton.interactable);
         Engine.Run(31);
         Assert.False(scene.ui.hintPanel.activeSelf);
+
+        // The SDK starts over with no video loaded: the hint fades back to the unsolved board.
+        Click("Restart");
+        string start = scene.board.getHash();
+        Engine.Run(30);
+        Appodeal.initialize(Globals.APPODEAL_KEY_ANDROID, 147);
+        Click("Hint");
+        Assert.False(scene.FadeCovers);
+        Assert.Equal(start, scene.board.getHash());
     }
 
     [Fact]

@@ -314,15 +314,15 @@ public class Board : MonoBehaviour {
     }
 
     /// <summary>
-    /// Concatenates the 36 ids without separators, so the string is used only as a visited-state
-    /// key.
+    /// One character per cell, '0' plus its id, so ids of 10 and more can't run into their
+    /// neighbours; the string is used only as a visited-state key.
     /// </summary>
     public string getHash(){
         var hash = string.Empty;
 
         for (var row = 0; row < 6; row++){
             for (var column = 0; column < 6; column++){
-                hash += cells[row, column].ToString();
+                hash += (char)('0' + cells[row, column]);
             }
         }
 

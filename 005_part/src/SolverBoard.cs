@@ -160,13 +160,14 @@ public class SolverBoard {
     }
 
     /// <summary>
-    /// All 36 cell ids concatenated row by row, starting at the top-left.
+    /// One character per cell, '0' plus its id, row by row from the top-left, so ids of 10 and
+    /// more can't run into their neighbours.
     /// </summary>
     public string getHash() {
         string hash = string.Empty;
         for(int i = 0; i < 6; i++) {
             for(int j = 0; j < 6; j++) {
-                hash += this.cells[i, j].ToString();
+                hash += (char)('0' + this.cells[i, j]);
             }
         }
         return hash;

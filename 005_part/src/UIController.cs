@@ -277,11 +277,13 @@ public class UIController : Singleton<UIController> {
         Debug.Log("HintButtonClick");
         FadeIn(()=>{ 
 			// SolveBoard runs only from the rewarded video's callback, and only if one is loaded
-			// when the fade completes.
+			// when the fade completes; with none loaded the fade clears again.
 			if (Appodeal.isLoaded (Appodeal.REWARDED_VIDEO)) {
 				AdController.show(Appodeal.REWARDED_VIDEO, () => {
 					Singleton<GameController>.instance.SolveBoard();
 				});			
+			} else {
+				FadeOut();
 			}
 		});
     }
