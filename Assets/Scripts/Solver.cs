@@ -15,19 +15,19 @@ public class Solver {
     /// expanded.
     /// </summary>
     private Dictionary<string, SolverBoard> pastSteps = new Dictionary<string, SolverBoard>();
-    private string initialIndetifer;
+    private string initialIdentifier;
 
     public Solver(SolverBoard board) {
         boards = new LinkedList<SolverBoard>();
         boards.AddLast(board);
-        initialIndetifer = board.getHash();
-        pastSteps.Add(initialIndetifer, board);
+        initialIdentifier = board.getHash();
+        pastSteps.Add(initialIdentifier, board);
     }
     /// <summary>
     /// Walks referrer hashes back from the solved state. The steps run from solution to start, with
     /// the initial board added last.
     /// </summary>
-    private void СonstructSolutionSteps(SolverBoard board) {
+    private void ConstructSolutionSteps(SolverBoard board) {
         boards.Clear();
         var referrerKey = board.referrer;
         steps.Add(board);
@@ -38,7 +38,7 @@ public class Solver {
         }
         
         numberOfNodes = (ulong) pastSteps.Count;
-        steps.Add(pastSteps[initialIndetifer]);
+        steps.Add(pastSteps[initialIdentifier]);
         pastSteps.Clear();
     }
 
@@ -62,7 +62,7 @@ public class Solver {
             boards.RemoveFirst();
             if (board.isCompleted()) {
                 boards.Clear();
-                СonstructSolutionSteps(board);                
+                ConstructSolutionSteps(board);                
                 return;
             }
 
