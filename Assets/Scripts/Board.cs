@@ -16,7 +16,7 @@ public class Board : MonoBehaviour {
     [SerializeField]
     private Sprite verticalView, horizontalView, bigVerticalView, bigHorizontalView;
 	// Матрица игрового поля
-	public int[,] cells = new int[6, 6];
+	public int[,] cells = new int[Globals.BOARD_SIZE, Globals.BOARD_SIZE];
 	public List<Block> blocks = new List<Block>();
 
     /// <summary>
@@ -38,7 +38,7 @@ public class Board : MonoBehaviour {
 	public void PopulateBoard(int boardID, bool solved = false) {
         blocks.ForEach(block => Destroy(block.gameObject));
         blocks = new List<Block>();
-        cells = new int[6, 6];
+        cells = new int[Globals.BOARD_SIZE, Globals.BOARD_SIZE];
 
         int row = -1;
         int column = -1;
@@ -229,7 +229,7 @@ public class Board : MonoBehaviour {
     }
 
     private bool isOnBoard(int row, int column){
-        return (row >= 0 && row < 6 && column >= 0 && column < 6);
+        return (row >= 0 && row < Globals.BOARD_SIZE && column >= 0 && column < Globals.BOARD_SIZE);
     }
 
     /// <summary>
@@ -284,9 +284,9 @@ public class Board : MonoBehaviour {
 
     public void PrintBoard() {
         var result = "\n=========\n";
-        for (var i = 0; i < 6; i++){
+        for (var i = 0; i < Globals.BOARD_SIZE; i++){
             result += "=";
-            for (var j = 0; j < 6; j++){
+            for (var j = 0; j < Globals.BOARD_SIZE; j++){
                 result += cells[i, j] + " ";
             }
             result += "=\n";
@@ -301,7 +301,7 @@ public class Board : MonoBehaviour {
     public bool isCompleted() {
         var targetBlock = getTargetBlock();
         var column = targetBlock.column + targetBlock.length;
-        for (var i = column; i < 6; i++){
+        for (var i = column; i < Globals.BOARD_SIZE; i++){
             if (!isEmpty(targetBlock.row, i)){
                 return false;
             }
@@ -320,8 +320,8 @@ public class Board : MonoBehaviour {
     public string getHash(){
         var hash = string.Empty;
 
-        for (var row = 0; row < 6; row++){
-            for (var column = 0; column < 6; column++){
+        for (var row = 0; row < Globals.BOARD_SIZE; row++){
+            for (var column = 0; column < Globals.BOARD_SIZE; column++){
                 hash += (char)('0' + cells[row, column]);
             }
         }

@@ -42,7 +42,7 @@ public class SolverBlock {
                     column--;
                     break;
                 case Directions.RIGHT:
-                    if(column + length == 6) {
+                    if(column + length == Globals.BOARD_SIZE) {
                         Debug.LogError(string.Format("Block cannot move right {0}", id));
                     }
                     column++;
@@ -61,7 +61,7 @@ public class SolverBlock {
                     row--;
                     break;
                 case Directions.DOWN:
-                    if(row == 5) {
+                    if(row == Globals.BOARD_SIZE - 1) {
                         Debug.LogError(string.Format("Block cannot move down {0}", id));
                     }
                     row++;

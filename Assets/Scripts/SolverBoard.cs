@@ -9,12 +9,12 @@ using System.Collections.Generic;
 public class SolverBoard {
     public string identifier;
     public string referrer;
-    public int[,] cells = new int[6, 6];
+    public int[,] cells = new int[Globals.BOARD_SIZE, Globals.BOARD_SIZE];
     public List<SolverBlock> blocks = new List<SolverBlock>();
 
     public SolverBoard(Board board) {
-        for(int i = 0; i < 6; i++) {
-            for(int j = 0; j < 6; j++) {
+        for(int i = 0; i < Globals.BOARD_SIZE; i++) {
+            for(int j = 0; j < Globals.BOARD_SIZE; j++) {
                 this.cells[i,j] = board.cells[i, j];
             }
         }
@@ -31,8 +31,8 @@ public class SolverBoard {
     /// board unchanged.
     /// </summary>
     public SolverBoard(SolverBoard board) {
-        for(int i = 0; i < 6; i++) {
-            for(int j = 0; j < 6; j++) {
+        for(int i = 0; i < Globals.BOARD_SIZE; i++) {
+            for(int j = 0; j < Globals.BOARD_SIZE; j++) {
                 this.cells[i,j] = board.cells[i,j];
             }
         }
@@ -97,7 +97,7 @@ public class SolverBoard {
     }
 
     bool isOnBoard(int row, int column) {
-        return row >= 0 && row < 6 && column >= 0 && column < 6;
+        return row >= 0 && row < Globals.BOARD_SIZE && column >= 0 && column < Globals.BOARD_SIZE;
     }
 
     /// <summary>
@@ -130,9 +130,9 @@ public class SolverBoard {
 
     public void PrintBoard() {
         string print = "\n=========\n";
-        for(int i = 0; i < 6; i++) {
+        for(int i = 0; i < Globals.BOARD_SIZE; i++) {
             print += "=";
-            for(int j = 0; j < 6; j++) {
+            for(int j = 0; j < Globals.BOARD_SIZE; j++) {
                 print +=  cells[i, j] + " ";
             }
             print += "=\n";
@@ -146,7 +146,7 @@ public class SolverBoard {
         // First cell right of the target; e.g. column 2, length 2 checks columns 4 and 5. A clear
         // path to the right edge counts as solved.
         int column = targetBlock.column + targetBlock.length;
-        for(int i = column; i < 6; i++) {
+        for(int i = column; i < Globals.BOARD_SIZE; i++) {
             if(!isEmpty(targetBlock.row, i)) {
                 return false;
             }
@@ -165,8 +165,8 @@ public class SolverBoard {
     /// </summary>
     public string getHash() {
         string hash = string.Empty;
-        for(int i = 0; i < 6; i++) {
-            for(int j = 0; j < 6; j++) {
+        for(int i = 0; i < Globals.BOARD_SIZE; i++) {
+            for(int j = 0; j < Globals.BOARD_SIZE; j++) {
                 hash += (char)('0' + this.cells[i, j]);
             }
         }
