@@ -113,7 +113,7 @@ public class UIController : Singleton<UIController> {
             diffButton.Initialize(diff.ToString(), Singleton<GameController>.instance.GetProgress(diff), diff);
             diffButton.gameObject.GetComponent<Button>().onClick.AddListener(() => {
                 Singleton<MusicController>.instance.ClickPlay();
-                ChoseDiffcult(diff);
+                ChooseDifficult(diff);
             });
         }
     }
@@ -165,7 +165,7 @@ public class UIController : Singleton<UIController> {
             hintPanel.SetActive(false);
             endGameCanvas.SetActive(true);
 
-            AdController.show(AppodealAds.Unity.Api.Appodeal.INTERSTITIAL, FadeOut);            
+            AdController.show(Appodeal.INTERSTITIAL, FadeOut);            
             // The remove-ads offer is shown only while AdController.removead is false.
             if (!AdController.removead) {
                 removeAdPanel.SetActive(true);
@@ -209,7 +209,7 @@ public class UIController : Singleton<UIController> {
         LeanTween.move(difficultScreen.GetComponent<RectTransform>(), Vector3.zero, screenMoveTime).setEase(LeanTweenType.linear);
     }
 
-    public void ChoseDiffcult(Difficult difficult) {
+    public void ChooseDifficult(Difficult difficult) {
         // Each tier holds 100 levels; Easy's start and colour apply to any value not listed below.
         int startLevel = 1;
         Color clr = easyColor;
