@@ -49,8 +49,7 @@ public class Board : MonoBehaviour {
         Sprite sprite = null;
         Block block;
 
-        string resultBoard = string.Empty;
-        resultBoard = solved ? PuzzlesLoader.boardsData[boardID].solvedBoard : PuzzlesLoader.boardsData[boardID].board;
+        string resultBoard = solved ? PuzzlesLoader.boardsData[boardID].solvedBoard : PuzzlesLoader.boardsData[boardID].board;
 
         // Each space-separated entry is "column,row,horizontal,player,length", with the column
         // first.
